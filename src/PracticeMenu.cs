@@ -282,6 +282,7 @@ public class PracticeMenu : MonoBehaviour
 				MyTime.playSpeed = playSpeed/100.0f;
 				MyTime.startTime = startTime;
 				MyTime.endTime = endTime;
+				Globals.gameMode = gameMode;
 				// The menu is destroyed and time resumed before the scene reloads with the chosen
 				// section.
 				Destroy(gameObject);
