@@ -14,8 +14,10 @@ public abstract class GameTest : IDisposable
 {
     protected static readonly string DataPath = Path.Combine(Path.GetTempPath(), "rhythm-tests-" + Environment.ProcessId);
     static readonly string[] Scenes = { "MainMenu", "LevelSelect", "test", "Tutorial2", "Options", "Score" };
-    readonly TextWriter console = Console.Out;
+    readonly TextWriter console = Console.Out, error = Console.Error;
     protected readonly StringWriter Out = new StringWriter();
+    // The engine reports an exception in a script there and goes on, as Unity does: none may come.
+    readonly StringWriter Err = new StringWriter();
 
     static GameTest()
     {
@@ -35,6 +37,7 @@ public abstract class GameTest : IDisposable
         Globals.gameMode = Globals.GameModeEnum.STANDARD;
         PracticeMenu.doInit = false;
         Console.SetOut(Out);
+        Console.SetError(Err);
         Engine.Reset();
         SceneBuilder.RegisterAll();
     }
@@ -42,6 +45,8 @@ public abstract class GameTest : IDisposable
     public void Dispose()
     {
         Console.SetOut(console);
+        Console.SetError(error);
+        Assert.Equal("", Err.ToString());
     }
 
     protected static int Scene(string name)
