@@ -12,7 +12,6 @@ public class BouncyScaler : MonoBehaviour {
 	private Vector3 restScale;
 	private float bounceStart;
 	private bool bouncing;
-	private bool started;
 
 	// Use this for initialization
 	public void Start () {
@@ -21,12 +20,9 @@ public class BouncyScaler : MonoBehaviour {
 		if (bouncing)
 			return;
 		restScale = gameObject.transform.localScale;
-		started = true;
 	}
 
 	public void DoBounce () {
-		if (!started)
-			Start ();
 		bounceStart = Time.time;
 		bouncing = true;
 	}
