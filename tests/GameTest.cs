@@ -66,12 +66,15 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
-    /// Holds the key for one frame and lets it go on the next.
+    /// Holds the key for one frame and lets it go on the next, the given number of times.
     /// </summary>
-    protected static void Press(KeyCode key)
+    protected static void Press(KeyCode key, int times = 1)
     {
-        Engine.Step(1, key);
-        Engine.Step(1);
+        for (int i = 0; i < times; i++)
+        {
+            Engine.Step(1, key);
+            Engine.Step(1);
+        }
     }
 
     /// <summary>

@@ -10,8 +10,7 @@ public class MenuTests : GameTest
         for (int choice = 0; choice < loads.Length; choice++)
         {
             Load("MainMenu");
-            for (int i = 0; i < choice; i++)
-                Press(KeyCode.RightArrow);
+            Press(KeyCode.RightArrow, choice);
             Press(KeyCode.Space);
             Frames(50);
             Assert.Equal(Scene("MainMenu"), Application.loadedLevel);
@@ -81,8 +80,7 @@ public class MenuTests : GameTest
     public void LevelTypeLoadsTheLevelInItsMode(int downs, Globals.GameModeEnum mode)
     {
         LevelTypeSelect menu = OpenLevelTypeMenu();
-        for (int i = 0; i < downs; i++)
-            Press(KeyCode.DownArrow);
+        Press(KeyCode.DownArrow, downs);
         GameObject[] rows = { menu.standardBG, menu.classicBG, menu.practiceBG, menu.exitBG };
         for (int i = 0; i < rows.Length; i++)
             Assert.Equal(i == downs, rows[i].GetComponent<Renderer>().material.color.Equals(menu.highlightColor));

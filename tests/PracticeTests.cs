@@ -30,14 +30,12 @@ public class PracticeTests : GameTest
         Assert.InRange(repeated, 80, 98);
         Hold(KeyCode.LeftArrow, 300);
         Assert.Equal("1%", menu.speedText.text);
-        for (int i = 0; i < 49; i++)
-            Press(KeyCode.RightArrow);
+        Press(KeyCode.RightArrow, 49);
         Assert.Equal("50%", menu.speedText.text);
 
         // Start, then end: end stays above start and within the song.
         Press(KeyCode.DownArrow);
-        for (int i = 0; i < 5; i++)
-            Press(KeyCode.RightArrow);
+        Press(KeyCode.RightArrow, 5);
         Assert.Equal("00:05", menu.startTimeText.text);
         Press(KeyCode.DownArrow);
         Hold(KeyCode.LeftArrow, 300);
@@ -45,24 +43,21 @@ public class PracticeTests : GameTest
         Hold(KeyCode.RightArrow, 300);
         Assert.Equal("00:30", menu.endTimeText.text);
         Hold(KeyCode.LeftArrow, 300);
-        for (int i = 0; i < 4; i++)
-            Press(KeyCode.RightArrow);
+        Press(KeyCode.RightArrow, 4);
         Assert.Equal("00:10", menu.endTimeText.text);
         Press(KeyCode.UpArrow);
         Hold(KeyCode.RightArrow, 300);
         Assert.Equal("00:09", menu.startTimeText.text);
         Hold(KeyCode.LeftArrow, 300);
-        for (int i = 0; i < 5; i++)
-            Press(KeyCode.RightArrow);
-        Press(KeyCode.DownArrow);
+        Press(KeyCode.RightArrow, 5);
 
-        Press(KeyCode.DownArrow);
+        // Down twice goes on to the mode.
+        Press(KeyCode.DownArrow, 2);
         Press(KeyCode.RightArrow);
         Assert.Equal("Classic", menu.gameModeText.text);
 
         // Down twice more goes round to Play.
-        Press(KeyCode.DownArrow);
-        Press(KeyCode.DownArrow);
+        Press(KeyCode.DownArrow, 2);
         Press(KeyCode.Space);
         Frames(1);
         Assert.Equal(Scene("test"), Application.loadedLevel);
