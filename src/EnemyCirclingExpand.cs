@@ -113,8 +113,8 @@ public class EnemyCirclingExpand : MonoBehaviour
         // target radius. For minRadius 2 and target distance 10 it is 8 / 38, about 0.21.
         float lengthPerc = Mathf.Abs(tarRadius - minRadius) / Mathf.Abs((tarRadius + 30) - minRadius);
         // Scales the time so the target radius is reached at 90% of the time left before dueTime.
-        // With 0.5 s left and fraction 0.21, growTime is about 2.6 s.
-        growTime = (node.dueTime - MyTime.time) / (lengthPerc * 0.9f);
+        // With 0.5 s left and fraction 0.21, growTime is about 2.1 s.
+        growTime = (node.dueTime - MyTime.time) * 0.9f / lengthPerc;
         tarRadius += 30;
     }
 }

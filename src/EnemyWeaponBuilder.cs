@@ -332,9 +332,9 @@ public class EnemyWeaponBuilder : MonoBehaviour {
         float percToStop = dist1 / dist2;
 
         // Sized so the target is reached at 90% of the time to dueTime, e.g. 1 second to due with
-        // perc 0.5 gives a 2.22 second lifetime; dueTime must be ahead of MyTime.time or the
+        // perc 0.5 gives a 1.8 second lifetime; dueTime must be ahead of MyTime.time or the
         // lifetime is zero or negative.
-        ltgp.lifetime = (node.dueTime - MyTime.time) / (percToStop * 0.9f);
+        ltgp.lifetime = (node.dueTime - MyTime.time) * 0.9f / percToStop;
         ltgp.turboPerc = percToStop;
 
         node.spawnedObject = lightning;

@@ -80,8 +80,8 @@ public class Globals : MonoBehaviour {
     }
 
     /// <summary>
-    /// Searches three grids' worth of cells on each side for a centre within 0.75 of the larger
-    /// cell size; the break leaves only the row loop, so a later column can overwrite the match.
+    /// Searches three grids' worth of cells on each side for the nearest centre within 0.75 of the
+    /// larger cell size.
     /// </summary>
     public static Vector2 GetGridPosition(Vector3 tarPos) {
 
@@ -94,16 +94,17 @@ public class Globals : MonoBehaviour {
         Vector2 pos = Vector2.zero;
 
         int multiplier = 3;
+        float nearest = Mathf.Max(xScale,yScale)*0.75f;
         List<float> dists = new List<float>();
         for (int j = -(Instance.cols * multiplier); j < Instance.cols * multiplier; j++) {
             for (int i = -(Instance.rows * multiplier); i < Instance.rows * multiplier; i++) {
                 Vector3 tPos = new Vector3(xScale * j + xScale / 2, Screen.height * Instance.bottomOffsetPercN + yScale * i + yScale / 2, 0);
                 float dist = Vector3.Distance(tPos, worldPos);
                 dists.Add(dist);
-                if (dist < Mathf.Max(xScale,yScale)*0.75f) {
+                if (dist < nearest) {
                     found = true;
+                    nearest = dist;
                     pos = new Vector2(j, i);
-                    break;
                 }
             }
         }

@@ -208,7 +208,7 @@ public class LevelSelect : MonoBehaviour
         icons[selectionIdx].GetComponent<Renderer>().material.SetFloat("_Glossiness", 0.45f);
         slideRemoveIdx = -1;
         minSelected = 0;
-        maxSelected = numIcons - 1;
+        maxSelected = (numIcons - 1) % levelDescs.Count;
         aSource.Stop();
     }
 

@@ -298,11 +298,10 @@ public class PracticeMenu : MonoBehaviour
 				Application.LoadLevel("LevelSelect");
 				break;
 			default:
-			    break;
+				// A setting row keeps the menu open, and time paused, for its left and right keys.
+			    return;
 		}
 		
-		// Any other row also closes the menu, so choosing a setting row leaves without applying
-		// it.
 		Destroy(gameObject);
 	}
 }

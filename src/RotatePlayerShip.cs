@@ -25,16 +25,15 @@ public class RotatePlayerShip : MonoBehaviour {
 
 	void Update () {
 
-		// prog is computed but no action is run; the component destroys itself on its first
-		// Update.
+		// Rotates away, then back; RotateBack destroys the component when it is done.
 		float prog = (MyTime.time - timer) * moveSpeed;
 
-		GameObject.Destroy(this);
+		actions[state](prog);
 	}
 
 	/// <summary>
-	/// At the end, the start and target rotations are swapped, so a following RotateBack lerps back
-	/// to the original rotation.
+	/// At the end, the start and target rotations are swapped and the timer restarted, so a
+	/// following RotateBack lerps back to the original rotation.
 	/// </summary>
 	void RotateAway(float prog){
 		gameObject.transform.rotation = Quaternion.Lerp(startRot,tarRot,prog);
@@ -43,6 +42,7 @@ public class RotatePlayerShip : MonoBehaviour {
 			Quaternion tmp = tarRot;
 			tarRot = startRot;
 			startRot = tmp;
+			timer = MyTime.time;
 			state++;
 		}
 	}

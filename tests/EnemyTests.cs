@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -60,6 +61,23 @@ public class EnemyTests : GameTest
         Assert.Same(drone, LevelPlayer.schedule[5].spawnedObject);
         Assert.True(drone.activeSelf);
         Assert.Equal(new Vector2(3, 6), Globals.GetGridPosition(drone.transform.position));
+    }
+
+    [Fact]
+    public void OrbRingAndLightningSlideReachTheirTargetsAheadOfTheBeat()
+    {
+        PlayLevel("Level2");
+        LevelPlayer.schedule_node_t orbNode = LevelPlayer.schedule[3], slideNode = LevelPlayer.schedule[5];
+        RunTo(orbNode.dueTime - 0.04f);
+        EnemyCirclingExpand ring = orbNode.spawnedObject.GetComponent<EnemyCirclingExpand>();
+        GameObject orb = ((List<GameObject>)typeof(EnemyCirclingExpand).GetField("orbs", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ring))[0];
+        // The ring grows from the enemy's cell out to the square packed in rotation, (8, 2).
+        float target = Vector3.Distance(Globals.GetWorldGridPosition(orbNode.tarSquare), Globals.GetWorldGridPosition(new Vector2(8, 2)));
+        Assert.True(Vector3.Distance(orb.transform.position, ring.transform.position + ring.centerOffset) >= target);
+
+        // The slide comes in from the right along row 2 and has passed its target cell by its beat.
+        RunTo(slideNode.dueTime);
+        Assert.True(slideNode.spawnedObject.transform.position.x < Globals.GetWorldGridPosition(slideNode.tarSquare).x);
     }
 
     [Fact]

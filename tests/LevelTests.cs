@@ -37,6 +37,34 @@ public class LevelTests : GameTest
     }
 
     [Fact]
+    public void MoveTiltsTheShipAwayAndBack()
+    {
+        PlayLevel("Level1");
+        Transform ship = Globals.playerObj.transform;
+        Quaternion rest = ship.rotation;
+        PlayBeats((2, KeyCode.UpArrow));
+        Frames(4);
+        Assert.InRange(Dot(rest, ship.rotation), 0.8f, 0.99f);
+        Frames(20);
+        Assert.InRange(Dot(rest, ship.rotation), 0.9999f, 1.0001f);
+        Assert.Null(ship.GetComponent<RotatePlayerShip>());
+    }
+
+    static float Dot(Quaternion a, Quaternion b)
+    {
+        return Mathf.Abs(a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w);
+    }
+
+    [Fact]
+    public void GridCellIsTheNearestOnCellsWiderThanTall()
+    {
+        PlayLevel("Level1");
+        // 12 rows make the cells 80 by 51 pixels, so the cell below is within the search radius too.
+        Globals.Instance.rows = 12;
+        Assert.Equal(new Vector2(5, 5), Globals.GetGridPosition(Globals.GetWorldGridPosition(new Vector2(5, 5))));
+    }
+
+    [Fact]
     public void CueIconsComeInFromBothSidesAndArriveOnTheirBeat()
     {
         PlayLevel("Level1");

@@ -25,6 +25,10 @@ public class PracticeTests : GameTest
         Press(KeyCode.DownArrow);
         Press(KeyCode.RightArrow);
         Assert.Equal("100%", menu.speedText.text);
+        // Choosing a setting row leaves the menu open and the game paused.
+        Press(KeyCode.Space);
+        Assert.NotNull(GameObject.Find("PracticeMenu(Clone)"));
+        Assert.True(Globals.isPaused);
         Hold(KeyCode.LeftArrow, 60);
         int repeated = int.Parse(menu.speedText.text.TrimEnd('%'));
         Assert.InRange(repeated, 80, 98);
