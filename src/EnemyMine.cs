@@ -73,7 +73,7 @@ public class EnemyMine : MonoBehaviour
         {
             GameObject obj = Instantiate(explodeFab) as GameObject;
             obj.transform.position = base.gameObject.transform.position;
-            obj.AddComponent<TimedObject>().lifetime = 0.3f;
+            obj.AddComponent<TimedObject>().lifetime = explosionLifetime;
             Destroy(base.gameObject);
         }
 	}

@@ -53,8 +53,8 @@ public class EnemyMissile : MonoBehaviour
         if (firing)
         {
             // Counted from the launch time, not the first firing frame, so a late frame does not
-            // delay arrival.
-            float perc = (MyTime.time - startTime) / lifeTime;
+            // delay arrival; held at 1 so a late last frame ends on the target.
+            float perc = Mathf.Min(1f, (MyTime.time - startTime) / lifeTime);
 
             Vector3 start = Globals.GetWorldGridPosition(startPos);
             Vector3 end = Globals.GetWorldGridPosition(tarPos);

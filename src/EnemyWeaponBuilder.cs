@@ -323,7 +323,7 @@ public class EnemyWeaponBuilder : MonoBehaviour {
         ltgp.startPos = spawnPos;
         // Shifts the leave cell by any rounding gap between the node's spawn cell and the snapped
         // start, keeping the path parallel.
-        ltgp.tarPos = node.leaveSquare + (node.spawnSquare - spawnPos);
+        ltgp.tarPos = node.leaveSquare + (spawnPos - node.spawnSquare);
 
 
         float dist1 = Vector2.Distance(spawnPos, tarPos);

@@ -109,6 +109,7 @@ public class LevelSelect : MonoBehaviour
                 }
                 else if (cur[0].Equals("Song"))
                 {
+                    desc.songLoc = cur[1];
                     object[] parms = new object[]{desc, cur[1]};
                     StartCoroutine("LoadMusic", parms);
                 }
@@ -343,8 +344,7 @@ public class LevelSelect : MonoBehaviour
 
             UpdateIcons(slideTexIdx,slideIconIdx);
 
-            // Clips still loading, or levels whose songLoc was never set, fall back to a blocking
-            // load here.
+            // Clips still loading fall back to a blocking load here.
             if (levelDescs[GetSelectedIndex()].song == null)
             {
                 AudioClip clip = Resources.Load("Audio/" + levelDescs[GetSelectedIndex()].songLoc) as AudioClip;

@@ -189,6 +189,7 @@ public class ScoreText : MonoBehaviour {
 				
 				schedIdx++;
 			}
+			SetupNextAction(ActionEnum.WAIT, ActionEnum.COUNT_HIT_SCORE);
 		}
 	}
 
@@ -242,6 +243,7 @@ public class ScoreText : MonoBehaviour {
 				
 				schedIdx++;
 			}
+			SetupNextAction(ActionEnum.WAIT, ActionEnum.COUNT_MISS_SCORE);
 		}
 	}
 
@@ -354,6 +356,7 @@ public class ScoreText : MonoBehaviour {
 			timeout = scoreCountTimeout2;
 
 			totalText.text = schedIdx + "";
+			SetupNextAction(ActionEnum.WAIT, ActionEnum.COUNT_TOTAL_SCORE);
 			
 		}
 		else

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.IO;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 
 public class ScoreUtil : MonoBehaviour {
 
@@ -21,9 +22,9 @@ public class ScoreUtil : MonoBehaviour {
 			string[] lines = fileStr.Split(separators, System.StringSplitOptions.None);
 			for (int i = 0; i < lines.Length; i++)
 			{
-				string[] lineSplit = lines[i].Split('=');
+				string[] lineSplit = Regex.Split(lines[i], "=(?=[^=]*$)");
 				
-				// A line matches when its text before the first '=' equals the title. If the title
+				// A line matches when its text before the last '=' equals the title. If the title
 				// appears more than once, the last match wins.
 				if (lineSplit[0].Equals(songTitle))
 				{
@@ -54,7 +55,7 @@ public class ScoreUtil : MonoBehaviour {
 			bool songFound = false;
 			for (int i = 0; i < scoreLines.Count && !songFound; i++)
 			{
-				string[] lineSplit = scoreLines[i].Split('=');
+				string[] lineSplit = Regex.Split(scoreLines[i], "=(?=[^=]*$)");
 				
 				if (lineSplit[0].Equals(songTitle))
 				{

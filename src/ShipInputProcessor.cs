@@ -228,27 +228,28 @@ public class ShipInputProcessor : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Snaps a world position to the grid cell whose centre is within half a cell; if no cell
-	/// matches, no target is queued.
+	/// Snaps a world position to the nearest grid cell whose centre is within half a cell; if no
+	/// cell matches, no target is queued.
 	/// </summary>
 	void QueueShipLerp(Vector3 tarPos) {
 		Vector3 playerPos = Globals.mainCam.WorldToScreenPoint (tarPos);
 		playerPos.z = 0.0f;
 		float divX = Screen.width / (float)Globals.Instance.cols;
 		float divY = Screen.height * (1.0f - Globals.Instance.bottomOffsetPercN) / (float)Globals.Instance.rows;
+		float nearest = Mathf.Max (divX, divY) / 2.0f;
+		Vector2 cell = new Vector2 (-1, -1);
 		for (int j = 0; j < Globals.Instance.cols; j++) {
 			for (int k = 0; k < Globals.Instance.rows; k++) {
 				// Cell centre in pixels, with rows starting above the bottom offset band.
 				Vector3 tPos = new Vector3 (divX * j + divX / 2.0f, Screen.height * Globals.Instance.bottomOffsetPercN + divY * k + divY / 2.0f, 0.0f);
 				float dist = Vector3.Distance (tPos, playerPos);
-				if (dist < Mathf.Max (divX, divY) / 2.0f) {
-					playerShip.GetComponent<ShipLerpToPosition> ().AddTarget (new Vector2 (j, k));
-					// This only leaves the row loop, so the column loop keeps going; because the
-					// radius is max(divX, divY)/2, a neighbouring column may match too and add a
-					// second target.
-					break;
+				if (dist < nearest) {
+					nearest = dist;
+					cell = new Vector2 (j, k);
 				}
 			}
 		}
+		if (cell.x >= 0)
+			playerShip.GetComponent<ShipLerpToPosition> ().AddTarget (cell);
 	}
 }

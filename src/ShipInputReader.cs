@@ -75,8 +75,9 @@ public class ShipInputReader : MonoBehaviour {
 						minIdx = j;
 					}
 				}
-				// Restart skips timing checks, so it works whether or not a beat is active.
-				if(i == 6) { // restart playerInput
+				// Select and restart skip timing checks, so they work whether or not a beat is
+				// active and use up no beat.
+				if(i == 5 || i == 6) { // select and restart playerInputs
 					ShipInputProcessor.AttackInputNode_t node = new ShipInputProcessor.AttackInputNode_t ();
 					node.attackType = (ShipInputProcessor.AttackTypeEnum)i;
 					ShipInputProcessor.Instance.playerMappedInputs.Add (node);
@@ -127,6 +128,7 @@ public class ShipInputReader : MonoBehaviour {
 								// false, so the processor rates it as a miss too.
 								if(activeTimes[minIdx].isShoot == true) { //wrong action fired
 									RhythmUI.Instance.SpawnRhythmEffect(false, activeTimes[minIdx].moveDir);
+									node.schedIdx = activeTimes[minIdx].schedIdx;
 								} else {
 									node.validMove = true;
 									node.schedIdx = activeTimes[minIdx].schedIdx;
