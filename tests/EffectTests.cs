@@ -1,5 +1,4 @@
 using System.IO;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -38,7 +37,7 @@ public class EffectTests : GameTest
         PlayLevel("Level1");
         Frames(1);
         GridShader grid = Globals.mainCam.GetComponent<GridShader>();
-        Material mat = (Material)typeof(GridShader).GetField("matInstance", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(grid);
+        Material mat = Field<Material>(grid, "matInstance");
         Assert.Equal(16f, mat.GetFloat("_Cols"));
         Assert.Equal(0.15f, mat.GetFloat("_BottomOffsetPerc"), 3);
         Globals.Instance.rows = 6;

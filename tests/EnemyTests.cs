@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -70,7 +69,7 @@ public class EnemyTests : GameTest
         LevelPlayer.schedule_node_t orbNode = LevelPlayer.schedule[3], slideNode = LevelPlayer.schedule[5];
         RunTo(orbNode.dueTime - 0.04f);
         EnemyCirclingExpand ring = orbNode.spawnedObject.GetComponent<EnemyCirclingExpand>();
-        GameObject orb = ((List<GameObject>)typeof(EnemyCirclingExpand).GetField("orbs", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ring))[0];
+        GameObject orb = Field<List<GameObject>>(ring, "orbs")[0];
         // The ring grows from the enemy's cell out to the square packed in rotation, (8, 2).
         float target = Vector3.Distance(Globals.GetWorldGridPosition(orbNode.tarSquare), Globals.GetWorldGridPosition(new Vector2(8, 2)));
         Assert.True(Vector3.Distance(orb.transform.position, ring.transform.position + ring.centerOffset) >= target);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -115,6 +116,14 @@ public abstract class GameTest : IDisposable
             RunTo(LevelPlayer.schedule[beat.idx].dueTime - 1 / 60f);
             Press(beat.key);
         }
+    }
+
+    /// <summary>
+    /// Reads a script's private field.
+    /// </summary>
+    protected static T Field<T>(object owner, string name)
+    {
+        return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
     }
 
     protected static Vector2 ShipCell()

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -40,10 +41,8 @@ public class MenuTests : GameTest
         Frames(30);
         // Four icons show the three levels: the icon wrapped to the top takes the level after the
         // new third, Level2.
-        var icons = (System.Collections.Generic.List<GameObject>)typeof(LevelSelect)
-            .GetField("icons", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-            .GetValue(GameObject.Find("LevelSelect").GetComponent<LevelSelect>());
-        Assert.Same(Resources.Load("Textures/LevelIcons/Level2"), icons[3].GetComponent<Renderer>().material.mainTexture);
+        GameObject top = Field<List<GameObject>>(GameObject.Find("LevelSelect").GetComponent<LevelSelect>(), "icons")[3];
+        Assert.Same(Resources.Load("Textures/LevelIcons/Level2"), top.GetComponent<Renderer>().material.mainTexture);
         Press(KeyCode.Space);
         Assert.Equal("Level3", LevelSelect.selectedLevel.levelLoc);
         Assert.True(preview.isPlaying);
