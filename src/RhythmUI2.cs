@@ -320,8 +320,9 @@ public class RhythmUI2 : MonoBehaviour {
 
 	/// <summary>
 	/// Recounts the whole schedule each frame. A hit adds one; a miss resets the count only once
-	/// its due time plus the input threshold has passed. Entries that repeat the time and dodgeable
-	/// flag of the one before are skipped, so a chord counts once.
+	/// its due time plus the input threshold has passed. Every comboed entry adds one; an entry that
+	/// repeats the time and dodgeable flag of the one before is not taken as a miss, so a missed
+	/// chord resets the count once.
 	/// </summary>
 	void ShowCombo(){
 		int combo = 0;
