@@ -24,13 +24,13 @@ public class EnemyBuilder : MonoBehaviour
     /// Queues hand out objects in spawn order; each is dequeued once and never returned.
     /// </summary>
     static Queue<GameObject> lightningDronesPool;
-    static Queue<GameObject> missileShoootersPool;
+    static Queue<GameObject> missileShootersPool;
 
     /// <summary>
     /// Public lists keep a reference to every pooled object, including ones already dequeued.
     /// </summary>
     public static List<GameObject> lightningDronesPoolHelper;
-    public static List<GameObject> missileShoootersPoolHelper;
+    public static List<GameObject> missileShootersPoolHelper;
 
     /// <summary>
     /// Must run after LevelPlayer.schedule is filled, since pool sizes are counted from it.
@@ -73,10 +73,10 @@ public class EnemyBuilder : MonoBehaviour
 
         //initialize all of the pools
         lightningDronesPool = new Queue<GameObject>();
-        missileShoootersPool = new Queue<GameObject>();
+        missileShootersPool = new Queue<GameObject>();
 
         lightningDronesPoolHelper = new List<GameObject>();
-        missileShoootersPoolHelper = new List<GameObject>(); 
+        missileShootersPoolHelper = new List<GameObject>(); 
 
         // One pooled object per schedule entry of that type, so the pool exactly covers the level;
         // any extra Build call would dequeue from an empty queue and throw.
@@ -91,8 +91,8 @@ public class EnemyBuilder : MonoBehaviour
             else if(LevelPlayer.schedule[i].enemyType == LevelPlayer.EnemyTypeEnum.ENEMY_MISSILE_SHOOTER || LevelPlayer.schedule[i].enemyType == LevelPlayer.EnemyTypeEnum.ENEMY_MISSILE_SHOOTER_FIRE)
             {
                 GameObject obj = Instantiate(enemyMissileShooterFab);
-                missileShoootersPoolHelper.Add(obj);
-                missileShoootersPool.Enqueue(obj);
+                missileShootersPoolHelper.Add(obj);
+                missileShootersPool.Enqueue(obj);
             }
         }
         // This component takes over the pooled objects once the pools are filled.
@@ -152,7 +152,7 @@ public class EnemyBuilder : MonoBehaviour
     {
         // Reused objects come back through SetActive then an explicit Start, so the values set
         // below are written after Start has already run.
-        GameObject obj = missileShoootersPool.Dequeue() as GameObject;
+        GameObject obj = missileShootersPool.Dequeue() as GameObject;
         obj.SetActive(true);
         obj.SendMessage("Start");
         Enemy1 en = obj.GetComponent<Enemy1>();

@@ -86,8 +86,8 @@ public class Globals : MonoBehaviour {
     public static Vector2 GetGridPosition(Vector3 tarPos) {
 
         bool found = false;
-        Vector3 worldPos = mainCam.WorldToScreenPoint(tarPos);
-        worldPos.z = 0;
+        Vector3 screenPos = mainCam.WorldToScreenPoint(tarPos);
+        screenPos.z = 0;
 
         float xScale = (float)Screen.width / (Instance.cols);
         float yScale = ((Screen.height * (1 - Instance.bottomOffsetPercN)) / Instance.rows);
@@ -99,7 +99,7 @@ public class Globals : MonoBehaviour {
         for (int j = -(Instance.cols * multiplier); j < Instance.cols * multiplier; j++) {
             for (int i = -(Instance.rows * multiplier); i < Instance.rows * multiplier; i++) {
                 Vector3 tPos = new Vector3(xScale * j + xScale / 2, Screen.height * Instance.bottomOffsetPercN + yScale * i + yScale / 2, 0);
-                float dist = Vector3.Distance(tPos, worldPos);
+                float dist = Vector3.Distance(tPos, screenPos);
                 dists.Add(dist);
                 if (dist < nearest) {
                     found = true;

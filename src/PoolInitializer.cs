@@ -10,8 +10,8 @@ public class PoolInitializer : MonoBehaviour {
 		for (int i = 0; i < EnemyBuilder.lightningDronesPoolHelper.Count; i++) {
 			EnemyBuilder.lightningDronesPoolHelper [i].SetActive (false);
 		}
-		for (int i = 0; i < EnemyBuilder.missileShoootersPoolHelper.Count; i++) {
-			EnemyBuilder.missileShoootersPoolHelper [i].SetActive (false);
+		for (int i = 0; i < EnemyBuilder.missileShootersPoolHelper.Count; i++) {
+			EnemyBuilder.missileShootersPoolHelper [i].SetActive (false);
 		}
 		Destroy (this);
 	}

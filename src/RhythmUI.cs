@@ -311,27 +311,27 @@ public class RhythmUI : MonoBehaviour {
 			// clock. At most one schedule entry is handled per frame.
 			if(aSrc.time + leadTime >= LevelPlayer.schedule[schedIdx].dueTime){
 				if(LevelPlayer.schedule[schedIdx].dodgeable){
-					GameObject base_ = rhythmIconBase;
+					GameObject iconBase = rhythmIconBase;
 					Material mat2 = iconMat2;
 					if(LevelPlayer.schedule[schedIdx].enemyType == LevelPlayer.EnemyTypeEnum.SHOOT
 					|| LevelPlayer.schedule[schedIdx].enemyType == LevelPlayer.EnemyTypeEnum.SHOOT_BOSS){
-						base_ = rhythmIconShootBase;
+						iconBase = rhythmIconShootBase;
 						mat2 = iconShootMat2;
 					}
 					GameObject icon1 = BuildIcon(mat2,LevelPlayer.schedule[schedIdx].moveDir);
 					GameObject icon2 = BuildIcon(mat2,LevelPlayer.schedule[schedIdx].moveDir);
-					Vector3 edgePos = new Vector3(0,0,Mathf.Abs(base_.transform.position.z - Globals.mainCam.gameObject.transform.position.z));
-					Vector3 edgePos2 = new Vector3(0,Screen.width,Mathf.Abs(base_.transform.position.z - Globals.mainCam.gameObject.transform.position.z));
+					Vector3 edgePos = new Vector3(0,0,Mathf.Abs(iconBase.transform.position.z - Globals.mainCam.gameObject.transform.position.z));
+					Vector3 edgePos2 = new Vector3(0,Screen.width,Mathf.Abs(iconBase.transform.position.z - Globals.mainCam.gameObject.transform.position.z));
 					edgePos = Globals.mainCam.ScreenToWorldPoint(edgePos);
 					edgePos2 = Globals.mainCam.ScreenToWorldPoint(edgePos2);
 					// Start distance is half the measured span plus half an icon width, so each
 					// icon begins beyond that edge rather than overlapping it.
 					float maxPos =  Vector3.Distance(edgePos,edgePos2)/2f + icon1.GetComponent<Renderer>().bounds.extents.x;
-					icon1.transform.position = base_.transform.position+Vector3.right*maxPos;
-					icon2.transform.position = base_.transform.position+Vector3.left*maxPos;
+					icon1.transform.position = iconBase.transform.position+Vector3.right*maxPos;
+					icon2.transform.position = iconBase.transform.position+Vector3.left*maxPos;
 					LerpToTarget l;
 					l = icon1.AddComponent<LerpToTarget>();
-					l.target = base_;
+					l.target = iconBase;
 					l.tarOffset = Vector3.back*0.01f;
 					// Travel time is the time left until due, capped at leadTime and floored at
 					// 0.01s. An entry reached late still lands on time, and a zero or negative
@@ -339,7 +339,7 @@ public class RhythmUI : MonoBehaviour {
 					l.finishTime = Mathf.Min(leadTime,Mathf.Max(0.01f,LevelPlayer.schedule[schedIdx].dueTime-aSrc.time));
 					AddLerpOffset(l,LevelPlayer.schedule[schedIdx].moveDir);
 					l = icon2.AddComponent<LerpToTarget>();
-					l.target = base_;
+					l.target = iconBase;
 					l.tarOffset = Vector3.back*0.01f;
 					l.finishTime = Mathf.Min(leadTime,Mathf.Max(0.01f,LevelPlayer.schedule[schedIdx].dueTime-aSrc.time));
 					AddLerpOffset(l,LevelPlayer.schedule[schedIdx].moveDir);

@@ -195,11 +195,11 @@ public class RhythmUI2 : MonoBehaviour {
 		XScale(iconBase,Screen.width * 0.045f *iconScaleFactor,Globals.playerObj.transform.position.z);
 		YScale(iconBase,Screen.height * (Globals.Instance.bottomOffsetPerc / 100f) * 0.50f * iconScaleFactor, Globals.playerObj.transform.position.z);
 		
-		Vector3 iconScreenPos1 = Globals.mainCam.WorldToScreenPoint(iconBase.transform.position);
+		Vector3 iconPos = Globals.mainCam.WorldToScreenPoint(iconBase.transform.position);
 		// Screen y is set to zero, so the icon is placed against the bottom edge of the screen at
 		// its current x and depth.
-		iconScreenPos1 = new Vector3(iconScreenPos1.x, 0,iconScreenPos1.z);
-		iconBase.transform.position = Globals.mainCam.ScreenToWorldPoint(iconScreenPos1);
+		iconPos = new Vector3(iconPos.x, 0,iconPos.z);
+		iconBase.transform.position = Globals.mainCam.ScreenToWorldPoint(iconPos);
 		iconBase.transform.position += Vector3.back*0.015f;
 		
 		iconBase.transform.parent = Globals.mainCam.gameObject.transform;
@@ -221,8 +221,8 @@ public class RhythmUI2 : MonoBehaviour {
 		
 		// Places the icon at 1/3 of the bottom panel's height, at the panel's depth; bgPanel must
 		// already exist.
-		Vector3 iconScreenPos1 = new Vector3(Screen.width/2f, Screen.height * (Globals.Instance.bottomOffsetPerc / 100f)/3f,Mathf.Abs(Globals.mainCam.gameObject.transform.position.z - bgPanel.transform.position.z));
-		iconBase.transform.position = Globals.mainCam.ScreenToWorldPoint(iconScreenPos1);
+		Vector3 iconPos = new Vector3(Screen.width/2f, Screen.height * (Globals.Instance.bottomOffsetPerc / 100f)/3f,Mathf.Abs(Globals.mainCam.gameObject.transform.position.z - bgPanel.transform.position.z));
+		iconBase.transform.position = Globals.mainCam.ScreenToWorldPoint(iconPos);
 		iconBase.transform.position += Vector3.back*0.015f;
 
 		iconBase.transform.parent = Globals.mainCam.gameObject.transform;
@@ -251,9 +251,9 @@ public class RhythmUI2 : MonoBehaviour {
 		XScale(iconBase,Screen.width * 0.045f*iconScaleFactor,Globals.playerObj.transform.position.z);
 		YScale(iconBase,Screen.height * (Globals.Instance.bottomOffsetPerc / 100f) * 0.50f*iconScaleFactor, Globals.playerObj.transform.position.z);
 
-		Vector3 iconScreenPos1 = Globals.mainCam.WorldToScreenPoint(iconBase.transform.position);
-		iconScreenPos1 = new Vector3(iconScreenPos1.x, 0,iconScreenPos1.z);
-		iconBase.transform.position = Globals.mainCam.ScreenToWorldPoint(iconScreenPos1);
+		Vector3 iconPos = Globals.mainCam.WorldToScreenPoint(iconBase.transform.position);
+		iconPos = new Vector3(iconPos.x, 0,iconPos.z);
+		iconBase.transform.position = Globals.mainCam.ScreenToWorldPoint(iconPos);
 		// This offset is ten times that of the other builders, which keeps moving cues in front of
 		// the fixed targets.
 		iconBase.transform.position += Vector3.back *0.15f;
@@ -307,10 +307,10 @@ public class RhythmUI2 : MonoBehaviour {
 		XScale(bgPanel,Screen.width * 1.00f,Globals.playerObj.transform.position.z);
 		YScale(bgPanel, Screen.height * (Globals.Instance.bottomOffsetPerc / 100f), Globals.playerObj.transform.position.z);
 		
-		Vector3 iconScreenPos1 = new Vector3(Screen.width/2f, Screen.height * (Globals.Instance.bottomOffsetPerc / 100f)/2f,Mathf.Abs(Globals.mainCam.gameObject.transform.position.z - bgPanel.transform.position.z));
+		Vector3 panelPos = new Vector3(Screen.width/2f, Screen.height * (Globals.Instance.bottomOffsetPerc / 100f)/2f,Mathf.Abs(Globals.mainCam.gameObject.transform.position.z - bgPanel.transform.position.z));
 		// Half the panel height puts its center in the middle of the bottom strip, and the step
 		// toward the camera keeps it in front of the grid.
-		bgPanel.transform.position = Globals.mainCam.ScreenToWorldPoint (iconScreenPos1) + Vector3.back*0.20f;
+		bgPanel.transform.position = Globals.mainCam.ScreenToWorldPoint (panelPos) + Vector3.back*0.20f;
 		
 		bgPanel.transform.parent = Globals.mainCam.gameObject.transform;
 		
@@ -327,10 +327,10 @@ public class RhythmUI2 : MonoBehaviour {
 	void ShowCombo(){
 		int combo = 0;
 
-		float tmpDueTime = -1;
-		bool tmpDodgeable = false;
+		float lastDueTime = -1;
+		bool lastDodgeable = false;
 		for(int i=0; i<LevelPlayer.schedule.Count; i++){
-			if(LevelPlayer.schedule[i].comboed || LevelPlayer.schedule[i].dueTime + ShipInputReader.Instance.threshold <= MyTime.time && LevelPlayer.schedule[i].dodgeable && (LevelPlayer.schedule[i].dodgeable != tmpDodgeable || LevelPlayer.schedule[i].dueTime != tmpDueTime))
+			if(LevelPlayer.schedule[i].comboed || LevelPlayer.schedule[i].dueTime + ShipInputReader.Instance.threshold <= MyTime.time && LevelPlayer.schedule[i].dodgeable && (LevelPlayer.schedule[i].dodgeable != lastDodgeable || LevelPlayer.schedule[i].dueTime != lastDueTime))
 			{
 				if(LevelPlayer.schedule[i].comboed){
 					combo++;
@@ -339,8 +339,8 @@ public class RhythmUI2 : MonoBehaviour {
 					combo = 0;
 				}
 			}
-			tmpDueTime = LevelPlayer.schedule[i].dueTime;
-			tmpDodgeable = LevelPlayer.schedule[i].dodgeable;
+			lastDueTime = LevelPlayer.schedule[i].dueTime;
+			lastDodgeable = LevelPlayer.schedule[i].dodgeable;
 		}
 
 

@@ -232,8 +232,8 @@ public class ShipInputProcessor : MonoBehaviour {
 	/// cell matches, no target is queued.
 	/// </summary>
 	void QueueShipLerp(Vector3 tarPos) {
-		Vector3 playerPos = Globals.mainCam.WorldToScreenPoint (tarPos);
-		playerPos.z = 0.0f;
+		Vector3 screenPos = Globals.mainCam.WorldToScreenPoint (tarPos);
+		screenPos.z = 0.0f;
 		float divX = Screen.width / (float)Globals.Instance.cols;
 		float divY = Screen.height * (1.0f - Globals.Instance.bottomOffsetPercN) / (float)Globals.Instance.rows;
 		float nearest = Mathf.Max (divX, divY) / 2.0f;
@@ -242,7 +242,7 @@ public class ShipInputProcessor : MonoBehaviour {
 			for (int k = 0; k < Globals.Instance.rows; k++) {
 				// Cell centre in pixels, with rows starting above the bottom offset band.
 				Vector3 tPos = new Vector3 (divX * j + divX / 2.0f, Screen.height * Globals.Instance.bottomOffsetPercN + divY * k + divY / 2.0f, 0.0f);
-				float dist = Vector3.Distance (tPos, playerPos);
+				float dist = Vector3.Distance (tPos, screenPos);
 				if (dist < nearest) {
 					nearest = dist;
 					cell = new Vector2 (j, k);
