@@ -13,7 +13,7 @@ public class Boss2SpreadShot : MonoBehaviour {
 		Vector2 fromCell = Globals.GetGridPosition (gameObject.transform.position);
 		Vector2[] cells = { node.tarSquare + Vector2.left, node.tarSquare, node.tarSquare + Vector2.right };
 		for (int i = 0; i < cells.Length; i++) {
-			GameObject shot = Instantiate (shotFab) as GameObject;
+			GameObject shot = Instantiate (shotFab);
 			shot.transform.position = gameObject.transform.position;
 			LerpToGridPosition lerp = shot.AddComponent<LerpToGridPosition> ();
 			lerp.startPos = fromCell;

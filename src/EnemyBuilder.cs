@@ -101,7 +101,7 @@ public class EnemyBuilder : MonoBehaviour
     //loads the enemies of type i
     public static GameObject BuildEnemy1(Vector2 tarSquare, Vector2 spawnSquare, float leaveTime, Vector2 leaveSquare, float enterTime, float exitTime)
     {
-        GameObject obj = Instantiate(enemy1Fab) as GameObject;
+        GameObject obj = Instantiate(enemy1Fab);
         Enemy1 en = obj.GetComponent<Enemy1>();
 
         en.tarSquare = tarSquare;
@@ -116,7 +116,7 @@ public class EnemyBuilder : MonoBehaviour
 
     public static GameObject BuildEnemy2(Vector2 tarSquare, Vector2 spawnSquare, float leaveTime, Vector2 leaveSquare, float enterTime, float exitTime)
     {
-        GameObject obj = Instantiate(enemy2Fab) as GameObject;
+        GameObject obj = Instantiate(enemy2Fab);
         // The Enemy2 prefab is driven by the Enemy1 behaviour too.
         Enemy1 en = obj.GetComponent<Enemy1>();
 
@@ -132,7 +132,7 @@ public class EnemyBuilder : MonoBehaviour
 
     public static GameObject BuildEnemy2Fire(Vector2 tarSquare, float dueTime, Vector2 spawnSquare, float leaveTime, Vector2 leaveSquare, float enterTime, float exitTime, int scheduleIdx, RhythmUI.MoveDirectionEnum moveDir)
     {
-        GameObject obj = Instantiate(enemy2Fab) as GameObject;
+        GameObject obj = Instantiate(enemy2Fab);
         Enemy1 en = obj.GetComponent<Enemy1>();
 
         en.tarSquare = tarSquare;
@@ -152,7 +152,7 @@ public class EnemyBuilder : MonoBehaviour
     {
         // Reused objects come back through SetActive then an explicit Start, so the values set
         // below are written after Start has already run.
-        GameObject obj = missileShootersPool.Dequeue() as GameObject;
+        GameObject obj = missileShootersPool.Dequeue();
         obj.SetActive(true);
         obj.SendMessage("Start");
         Enemy1 en = obj.GetComponent<Enemy1>();
@@ -169,7 +169,7 @@ public class EnemyBuilder : MonoBehaviour
 
     public static GameObject BuildDrone(Vector2 tarSquare, Vector2 spawnSquare, float leaveTime, Vector2 leaveSquare, float enterTime, float exitTime)
     {
-        GameObject obj = lightningDronesPool.Dequeue() as GameObject;
+        GameObject obj = lightningDronesPool.Dequeue();
         obj.SetActive(true);
         obj.SendMessage("Start");
         Enemy1 en = obj.GetComponent<Enemy1>();
@@ -186,7 +186,7 @@ public class EnemyBuilder : MonoBehaviour
 
     public static GameObject BuildCircleExpand(LevelPlayer.schedule_node_t node)
     {
-        GameObject obj = Instantiate(circlingFab) as GameObject;
+        GameObject obj = Instantiate(circlingFab);
         obj.GetComponent<EnemyCirclingExpand>().node = node;
         // Placed on the spawn square at once because Enemy1 is added here rather than carried by
         // the prefab.
@@ -205,7 +205,7 @@ public class EnemyBuilder : MonoBehaviour
 
     public static GameObject BuildBoss1(float enterTime, float exitTime)
     {
-        GameObject obj = Instantiate(boss1Fab) as GameObject;
+        GameObject obj = Instantiate(boss1Fab);
         // Boss health equals the number of SHOOT_BOSS entries, one hit per scheduled shot; with
         // none the boss has zero health.
         int hpCount = 0;
@@ -226,7 +226,7 @@ public class EnemyBuilder : MonoBehaviour
     }
     public static GameObject BuildBoss2(float enterTime, float exitTime)
     {
-        GameObject obj = Instantiate(boss2Fab) as GameObject;
+        GameObject obj = Instantiate(boss2Fab);
         int hpCount = 0;
         for (int i = 0; i < LevelPlayer.schedule.Count; ++i)
         {
@@ -244,7 +244,7 @@ public class EnemyBuilder : MonoBehaviour
     }
     public static GameObject BuildBoss3(float enterTime, float exitTime)
     {
-        GameObject obj = Instantiate(boss3Fab) as GameObject;
+        GameObject obj = Instantiate(boss3Fab);
         int hpCount = 0;
         for (int i = 0; i < LevelPlayer.schedule.Count; ++i)
         {
@@ -263,7 +263,7 @@ public class EnemyBuilder : MonoBehaviour
     }
     public static GameObject BuildBoss4(float enterTime, float exitTime)
     {
-        GameObject obj = Instantiate(boss4Fab) as GameObject;
+        GameObject obj = Instantiate(boss4Fab);
         int hpCount = 0;
         for (int i = 0; i < LevelPlayer.schedule.Count; ++i)
         {

@@ -38,7 +38,7 @@ public class EnemyCirclingExpand : MonoBehaviour
         step *= Mathf.Deg2Rad;
         for (int i = 0; i < numOrbs; ++i)
         {
-            orbs.Add(Instantiate(orbFab) as GameObject);
+            orbs.Add(Instantiate(orbFab));
             orbs[i].transform.position = (base.gameObject.transform.position + centerOffset) + new Vector3(Mathf.Cos(i * step) * curRadius, Mathf.Sin(i * step) * curRadius, 0);
             orbs[i].transform.parent = base.gameObject.transform;
             angles.Add(i * step);

@@ -71,7 +71,7 @@ public class EnemyMine : MonoBehaviour
         // Spawn time is fixed in Start, so the explosion is not moved by the flash timing.
         if(MyTime.time - spawnTime >= lifeTime)
         {
-            GameObject obj = Instantiate(explodeFab) as GameObject;
+            GameObject obj = Instantiate(explodeFab);
             obj.transform.position = base.gameObject.transform.position;
             obj.AddComponent<TimedObject>().lifetime = explosionLifetime;
             Destroy(base.gameObject);

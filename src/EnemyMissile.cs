@@ -84,7 +84,7 @@ public class EnemyMissile : MonoBehaviour
                 // Destroy is deferred to the end of the frame, so the transform below can still be
                 // read.
                 Destroy(base.gameObject);
-                GameObject explode = Instantiate(explosionFab) as GameObject;
+                GameObject explode = Instantiate(explosionFab);
                 explode.AddComponent<TimedObject>().lifetime = 1.5f;
                 explode.transform.position = base.gameObject.transform.position;
                 explode.transform.parent = base.gameObject.transform.parent;

@@ -34,11 +34,11 @@ public class EnemyWeaponBuilder : MonoBehaviour {
 
         //hack to deal with jitter issues
         //preload mesh obects
-        GameObject od1 = (GameObject)GameObject.Instantiate(enemyMineFab);
+        GameObject od1 = GameObject.Instantiate(enemyMineFab);
         // Parks a mine and a quad shot far off screen so their meshes are loaded before play and
         // the first real spawn does not stall a frame.
         od1.transform.position = new Vector3(0, -1000, -1000);
-        GameObject od2 = (GameObject)GameObject.Instantiate(quadShotFab);
+        GameObject od2 = GameObject.Instantiate(quadShotFab);
         od2.transform.position = new Vector3(0, -1000, -1000);
         // The preloaded quad shot keeps only its visuals; removing QuadShot stops its behaviour
         // from running on a copy with no schedule node.
@@ -47,7 +47,7 @@ public class EnemyWeaponBuilder : MonoBehaviour {
 
     public static GameObject BuildEnemyMissile(LevelPlayer.schedule_node_t node) {
 
-        GameObject aMissile = (GameObject)GameObject.Instantiate(enemyMissileFab);
+        GameObject aMissile = GameObject.Instantiate(enemyMissileFab);
         EnemyMissile aScript = aMissile.GetComponent<EnemyMissile>();
         aScript.startPos = node.spawnSquare;
         aScript.tarPos = node.tarSquare;
@@ -66,7 +66,7 @@ public class EnemyWeaponBuilder : MonoBehaviour {
 
         if (scheduleIdx < RhythmUI.Instance.ringSchedule.Count) {
             //build target box
-            GameObject targetSprite1 = (GameObject)GameObject.Instantiate(laserSightFab);
+            GameObject targetSprite1 = GameObject.Instantiate(laserSightFab);
             EnemyBoss1Fire e2Script = targetSprite1.AddComponent<EnemyBoss1Fire>();
             e2Script.bossObj = e2;
             e2Script.laserSight = targetSprite1.GetComponent<LaserSight>();
@@ -98,7 +98,7 @@ public class EnemyWeaponBuilder : MonoBehaviour {
     }
 
     public static GameObject BuildBossFire1(LevelPlayer.schedule_node_t node) {
-        GameObject targetSprite1 = (GameObject)GameObject.Instantiate(laserSightFab);
+        GameObject targetSprite1 = GameObject.Instantiate(laserSightFab);
 
         // Binds to the first live schedule object whose name starts with "boss1"; if none exists
         // the sight is returned with no EnemyBoss1Fire attached.
@@ -143,7 +143,7 @@ public class EnemyWeaponBuilder : MonoBehaviour {
     }
 
     public static GameObject BuildMine(LevelPlayer.schedule_node_t node) {
-        GameObject mine = (GameObject)GameObject.Instantiate(enemyMineFab);
+        GameObject mine = GameObject.Instantiate(enemyMineFab);
         mine.transform.position = Globals.GetWorldGridPosition(node.spawnSquare);
         mine.transform.parent = Globals.mainCam.gameObject.transform;
         return mine;
@@ -284,7 +284,7 @@ public class EnemyWeaponBuilder : MonoBehaviour {
     }
 
     public static GameObject BuildLightningSlide(LevelPlayer.schedule_node_t node) {
-        GameObject lightning = (GameObject)GameObject.Instantiate(lightningSlideFab);
+        GameObject lightning = GameObject.Instantiate(lightningSlideFab);
         GameObject tar = lightning.transform.Find("target Sphere").gameObject;
         Vector2 spawnPos = Globals.GetGridPosition(Globals.playerObj.transform.position);
         Vector2 uiPos = Vector2.zero;
@@ -342,7 +342,7 @@ public class EnemyWeaponBuilder : MonoBehaviour {
     }
 
     public static GameObject BuildQuadShot(LevelPlayer.schedule_node_t node) {
-        GameObject quadShot = (GameObject)GameObject.Instantiate(quadShotFab);
+        GameObject quadShot = GameObject.Instantiate(quadShotFab);
         quadShot.transform.position = Globals.GetWorldGridPosition(node.spawnSquare);
         quadShot.GetComponent<QuadShot>().node = node;
         return quadShot;

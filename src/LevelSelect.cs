@@ -182,7 +182,7 @@ public class LevelSelect : MonoBehaviour
 
         for (int i = 1; i <= numIcons - 1; ++i)
         {
-            GameObject iconClone = Instantiate(startSelectorIcon) as GameObject;
+            GameObject iconClone = Instantiate(startSelectorIcon);
             iconClone.name += " " + i;
             // Clones stack upward from the start icon, each one icon height times iconOffset
             // further, so clone 2 sits 2 × 1.65 heights above it.
@@ -257,7 +257,7 @@ public class LevelSelect : MonoBehaviour
             }
             else
             {
-                GameObject go = Instantiate(selectLevelTypeFab) as GameObject;
+                GameObject go = Instantiate(selectLevelTypeFab);
                 go.GetComponent<LevelTypeSelect>().levelSelect = this;
                 // LevelSelect stays disabled until LevelTypeSelect re-enables it on exit, so the
                 // two menus never read keys in the same frame.
@@ -273,7 +273,7 @@ public class LevelSelect : MonoBehaviour
 
     void SelectMenuItem()
     {
-        GameObject shot = GameObject.Instantiate(shotFab) as GameObject;
+        GameObject shot = GameObject.Instantiate(shotFab);
         GameObject.Destroy(shot.GetComponent<PlayerShot1>());
         shot.transform.position = backText.transform.position + Vector3.left * 20;
         shot.transform.LookAt(Globals.playerObj.transform);
@@ -360,7 +360,7 @@ public class LevelSelect : MonoBehaviour
 
     void SelectLevel()
     {
-        GameObject shot = GameObject.Instantiate(shotFab) as GameObject;
+        GameObject shot = GameObject.Instantiate(shotFab);
         GameObject.Destroy(shot.GetComponent<PlayerShot1>());
         shot.transform.position = icons[selectionIdx].transform.position + Vector3.right * 20;
         shot.transform.LookAt(Globals.playerObj.transform);

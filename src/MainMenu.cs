@@ -222,7 +222,7 @@ public class MainMenu : MonoBehaviour {
 		this.menuNextAction = MenuActionEnum.LEVEL_SELECT;
 		// The homing PlayerShot1 component is removed so the shot only flies in a straight line
 		// toward the label.
-		GameObject shotObj = Instantiate (this.shotFab) as GameObject;
+		GameObject shotObj = Instantiate (this.shotFab);
 		shotObj.transform.rotation = Quaternion.LookRotation (Vector3.down);
 		Destroy (shotObj.GetComponent<PlayerShot1> ());
 		shotObj.transform.position = Globals.playerObj.transform.position;
@@ -240,7 +240,7 @@ public class MainMenu : MonoBehaviour {
 		this.waitTimer = Time.time;
 		this.menuAction = MenuActionEnum.WAIT;
 		this.menuNextAction = MenuActionEnum.TUTORIAL;
-		GameObject shotObj = Instantiate (this.shotFab) as GameObject;
+		GameObject shotObj = Instantiate (this.shotFab);
 		shotObj.transform.rotation = Quaternion.LookRotation (Vector3.down);
 		Destroy (shotObj.GetComponent<PlayerShot1> ());
 		shotObj.transform.position = Globals.playerObj.transform.position;
@@ -254,7 +254,7 @@ public class MainMenu : MonoBehaviour {
 		this.waitTimer = Time.time;
 		this.menuAction = MenuActionEnum.WAIT;
 		this.menuNextAction = MenuActionEnum.OPTIONS;
-		GameObject shotObj = Instantiate (this.shotFab) as GameObject;
+		GameObject shotObj = Instantiate (this.shotFab);
 		shotObj.transform.rotation = Quaternion.LookRotation (Vector3.down);
 		Destroy (shotObj.GetComponent<PlayerShot1> ());
 		shotObj.transform.position = Globals.playerObj.transform.position;
@@ -268,7 +268,7 @@ public class MainMenu : MonoBehaviour {
 		this.waitTimer = Time.time;
 		this.menuAction = MenuActionEnum.WAIT;
 		this.menuNextAction = MenuActionEnum.EXIT;
-		GameObject shotObj = Instantiate (this.shotFab) as GameObject;
+		GameObject shotObj = Instantiate (this.shotFab);
 		shotObj.transform.rotation = Quaternion.LookRotation (Vector3.down);
 		Destroy (shotObj.GetComponent<PlayerShot1> ());
 		shotObj.transform.position = Globals.playerObj.transform.position;
@@ -282,7 +282,7 @@ public class MainMenu : MonoBehaviour {
 		this.waitTimer = Time.time;
 		this.menuAction = MenuActionEnum.WAIT;
 		this.menuNextAction = MenuActionEnum.START;
-		GameObject shotObj = Instantiate (this.shotFab) as GameObject;
+		GameObject shotObj = Instantiate (this.shotFab);
 		shotObj.transform.rotation = Quaternion.LookRotation (Vector3.down);
 		Destroy (shotObj.GetComponent<PlayerShot1> ());
 		shotObj.transform.position = Globals.playerObj.transform.position;

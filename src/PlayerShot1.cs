@@ -85,7 +85,7 @@ public class PlayerShot1 : MonoBehaviour {
 			Destroy (this.gameObject);
 			if (this.target != null && this.target.GetComponent<EnemyData> ().Health < 1) {
 				EnemyData tarData = this.target.GetComponent<EnemyData> ();
-				GameObject go = GameObject.Instantiate (tarData.explodeFab) as GameObject;
+				GameObject go = GameObject.Instantiate (tarData.explodeFab);
 				go.transform.position = target.transform.position;
 				TimedObject to = go.AddComponent<TimedObject> ();
 				to.lifetime = 10f;

@@ -231,10 +231,9 @@ public class PracticeMenu : MonoBehaviour
 
 	private void UpdateTime(TextMesh t, int time)
 	{
-		float time2 = (float)time;
 		// Whole seconds split into zero-padded minutes and seconds, e.g. 125 shows as 02:05.
-		float min = (float)((int)(time2/60.0f));
-		float sec = (float)((int)(time2%60.0f));
+		float min = (int)(time/60.0f);
+		float sec = (int)(time%60.0f);
 		string minStr = min < 10.0f ? "0" + min : "" + min;
 		string secStr = sec < 10.0f ?  "0" + sec : "" + sec;
 		t.text = minStr + ":" + secStr;

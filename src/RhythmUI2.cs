@@ -268,7 +268,7 @@ public class RhythmUI2 : MonoBehaviour {
 			// keep the plain material.
 			iconBase.GetComponent<Renderer>().material.color = dirCols[(int)movDir];
 
-			GameObject dot = (GameObject)Object.Instantiate (dotFab);
+			GameObject dot = Object.Instantiate (dotFab);
 			// The dot sits 0.7 units out from the icon center, toward the move direction, before
 			// the rotation below is applied.
 			dot.transform.position = iconBase.transform.position + Vector3.back *0.1f + moveDirMap2[(int)movDir] * 0.7f;
@@ -421,7 +421,7 @@ public class RhythmUI2 : MonoBehaviour {
 		
 		Transform parent = Globals.mainCam.gameObject.transform;
 		
-		GameObject newRingBase = (GameObject)Object.Instantiate(ringBase);
+		GameObject newRingBase = Object.Instantiate(ringBase);
 		
 		newRingBase.transform.position = Globals.GetWorldGridPosition(ringSchedule[schedIdx]) + Vector3.back*0.10f;
 		
@@ -432,7 +432,7 @@ public class RhythmUI2 : MonoBehaviour {
 		
 		// The second ring starts at 2.5× size and shrinks by 0.4 over its life, landing at 1× on
 		// the fixed ring just as both expire.
-		newRingBase = (GameObject)Object.Instantiate(ringBase);
+		newRingBase = Object.Instantiate(ringBase);
 		
 		newRingBase.transform.position = Globals.GetWorldGridPosition(ringSchedule[schedIdx]) + Vector3.back*0.12f;
 		

@@ -154,7 +154,7 @@ public class ScoreMenu : MonoBehaviour {
 		menuNextAction = MenuActionEnum.REPLAY;
 		
 		// Pressing shoot again during the wait restarts the 1 s timer and spawns another shot.
-		GameObject obj = GameObject.Instantiate(shotFab) as GameObject;
+		GameObject obj = GameObject.Instantiate(shotFab);
 
 		// Only the added MenuLerpToPosition should move this shot, so its PlayerShot1 is removed.
 		Destroy(obj.GetComponent<PlayerShot1>());
@@ -174,7 +174,7 @@ public class ScoreMenu : MonoBehaviour {
 		menuAction = MenuActionEnum.WAIT;
 		menuNextAction = MenuActionEnum.MAIN_MENU;
 
-		GameObject obj = GameObject.Instantiate(shotFab) as GameObject;
+		GameObject obj = GameObject.Instantiate(shotFab);
 
 		Destroy(obj.GetComponent<PlayerShot1>());
 

@@ -72,7 +72,7 @@ public class ScoreText : MonoBehaviour {
 	void Start ()
 	{
 		timeout = origTimeout;
-		GameObject spawnedEffect = GameObject.Instantiate(spawnEffect) as GameObject;
+		GameObject spawnedEffect = GameObject.Instantiate(spawnEffect);
 		spawnedEffect.transform.position = gameObject.transform.position + -gameObject.transform.up * 0.75f;
 		spawnedEffect.AddComponent<TimedObject>().lifetime = 0.5f;
 
@@ -135,7 +135,7 @@ public class ScoreText : MonoBehaviour {
 
 	private void SpawnHit()
 	{
-		GameObject textObj = GameObject.Instantiate(textFab) as GameObject;
+		GameObject textObj = GameObject.Instantiate(textFab);
 		textObj.GetComponent<TextMesh>().text = "Hit:";
 		textObj.transform.position = Globals.mainCam.ScreenToWorldPoint(new Vector3(Screen.width * 0.32f, Screen.height * 0.7f, 
 			Mathf.Abs(Globals.mainCam.gameObject.transform.position.z) + 0.13f));
@@ -148,7 +148,7 @@ public class ScoreText : MonoBehaviour {
 
 	private void SpawnHitScore()
 	{
-		GameObject textObj = GameObject.Instantiate(textFab) as GameObject;
+		GameObject textObj = GameObject.Instantiate(textFab);
 		textObj.GetComponent<TextMesh>().text = "0";
 		textObj.GetComponent<TextMesh>().anchor = TextAnchor.MiddleLeft;
 		textObj.GetComponent<TextMesh>().alignment = TextAlignment.Left;
@@ -195,7 +195,7 @@ public class ScoreText : MonoBehaviour {
 
 	private void SpawnMiss()
 	{
-		GameObject textObj = GameObject.Instantiate(textFab) as GameObject;
+		GameObject textObj = GameObject.Instantiate(textFab);
 		textObj.GetComponent<TextMesh>().text = "Miss:";
 		textObj.transform.position = Globals.mainCam.ScreenToWorldPoint(new Vector3(Screen.width * 0.65f, Screen.height * 0.7f, 
 			Mathf.Abs(Globals.mainCam.gameObject.transform.position.z) + 0.13f));
@@ -206,7 +206,7 @@ public class ScoreText : MonoBehaviour {
 
 	private void SpawnMissScore()
 	{
-		GameObject textObj = GameObject.Instantiate(textFab) as GameObject;
+		GameObject textObj = GameObject.Instantiate(textFab);
 		textObj.GetComponent<TextMesh>().text = "0";
 		textObj.GetComponent<TextMesh>().anchor = TextAnchor.MiddleLeft;
 		textObj.GetComponent<TextMesh>().alignment = TextAlignment.Left;
@@ -249,7 +249,7 @@ public class ScoreText : MonoBehaviour {
 
 	private void SpawnTotal()
 	{
-		GameObject textObj = GameObject.Instantiate(textFab) as GameObject;
+		GameObject textObj = GameObject.Instantiate(textFab);
 		textObj.GetComponent<TextMesh>().text = "Total:";
 		textObj.transform.position = Globals.mainCam.ScreenToWorldPoint(new Vector3(Screen.width * 0.43f, Screen.height * 0.55f, 
 			Mathf.Abs(Globals.mainCam.gameObject.transform.position.z) + 0.13f));
@@ -260,7 +260,7 @@ public class ScoreText : MonoBehaviour {
 
 	private void SpawnTotalScore()
 	{
-		GameObject textObj = GameObject.Instantiate(textFab) as GameObject;
+		GameObject textObj = GameObject.Instantiate(textFab);
 		textObj.GetComponent<TextMesh>().text = "0";
 		textObj.GetComponent<TextMesh>().anchor = TextAnchor.MiddleLeft;
 		textObj.GetComponent<TextMesh>().alignment = TextAlignment.Left;
@@ -276,7 +276,7 @@ public class ScoreText : MonoBehaviour {
 
 	private void SpawnMaxCombo()
 	{
-		GameObject textObj = GameObject.Instantiate(textFab) as GameObject;
+		GameObject textObj = GameObject.Instantiate(textFab);
 		textObj.GetComponent<TextMesh>().text = "Max Combo:";
 		textObj.transform.position = Globals.mainCam.ScreenToWorldPoint(new Vector3(Screen.width * 0.43f, Screen.height * 0.4f, 
 			Mathf.Abs(Globals.mainCam.gameObject.transform.position.z) + 0.13f));
@@ -287,7 +287,7 @@ public class ScoreText : MonoBehaviour {
 
 	private void SpawnMaxComboScore()
 	{
-		GameObject textObj = GameObject.Instantiate(textFab) as GameObject;
+		GameObject textObj = GameObject.Instantiate(textFab);
 		// Clamped at 0 so a negative value is never shown.
 		textObj.GetComponent<TextMesh>().text = "" + Mathf.Max(0, RhythmUI.Instance.maxCombo);
 		textObj.GetComponent<TextMesh>().anchor = TextAnchor.MiddleLeft;
@@ -303,7 +303,7 @@ public class ScoreText : MonoBehaviour {
 		// The flag comes from ScoreUtil.SaveHighScore, which has to run before this step.
 		if (CheckHighScore())
 		{
-			GameObject textObj = GameObject.Instantiate(textFab) as GameObject;
+			GameObject textObj = GameObject.Instantiate(textFab);
 			highScoreText = textObj.GetComponent<TextMesh>();
 			textObj.transform.localScale *= 1.1f;
 			textObj.GetComponent<TextMesh>().anchor = TextAnchor.MiddleCenter;

@@ -16,7 +16,7 @@ public class ScoreText2 : MonoBehaviour {
 	// Use this for initialization
 	void Start ()
 	{
-		GameObject spawnedEffect = GameObject.Instantiate(spawnEffect) as GameObject;
+		GameObject spawnedEffect = GameObject.Instantiate(spawnEffect);
 		spawnedEffect.transform.position = gameObject.transform.position + -gameObject.transform.up * 0.75f;
 		spawnedEffect.AddComponent<TimedObject>().lifetime = 0.5f;
 		

@@ -93,7 +93,7 @@ public class ShipInputProcessor : MonoBehaviour {
 		// One grid cell in pixels, for example 1920 wide over 8 columns gives 240; the height
 		// leaves out the bottom band set by bottomOffsetPercN.
 		xInc = Screen.width / (float)Globals.Instance.cols;
-		yInc = Screen.height * (1.0f - Globals.Instance.bottomOffsetPercN) / (float)Globals.Instance.rows;
+		yInc = Screen.height * (1.0f - Globals.Instance.bottomOffsetPercN) / Globals.Instance.rows;
 
 		// Two screen points one cell apart are projected at the ship's depth, so xInc and yInc
 		// turn into world units for one grid step.
@@ -134,7 +134,7 @@ public class ShipInputProcessor : MonoBehaviour {
 		// A shot only counts if the reader matched it to a shoot beat and the rhythm check passes
 		// at the ship's current spot.
 		if (node.validShot && RhythmUI.Instance.IsMoveSuccessful (Globals.playerObj.transform.position, node.schedIdx)) { // correct input
-			GameObject newShot = GameObject.Instantiate (weaponFabs [(int)curWeapon]) as GameObject;
+			GameObject newShot = GameObject.Instantiate (weaponFabs [(int)curWeapon]);
 			newShot.transform.position = Globals.playerObj.transform.position;
 			newShot.GetComponent<PlayerShot1> ().SetTarget (node.tarEnemy);
 			newShot.SendMessage ("DoDamage");
@@ -235,7 +235,7 @@ public class ShipInputProcessor : MonoBehaviour {
 		Vector3 screenPos = Globals.mainCam.WorldToScreenPoint (tarPos);
 		screenPos.z = 0.0f;
 		float divX = Screen.width / (float)Globals.Instance.cols;
-		float divY = Screen.height * (1.0f - Globals.Instance.bottomOffsetPercN) / (float)Globals.Instance.rows;
+		float divY = Screen.height * (1.0f - Globals.Instance.bottomOffsetPercN) / Globals.Instance.rows;
 		float nearest = Mathf.Max (divX, divY) / 2.0f;
 		Vector2 cell = new Vector2 (-1, -1);
 		for (int j = 0; j < Globals.Instance.cols; j++) {

@@ -108,7 +108,7 @@ public class ShipInputReader : MonoBehaviour {
 							ShipInputProcessor.AttackInputNode_t node = new ShipInputProcessor.AttackInputNode_t();
 							node.attackType = (ShipInputProcessor.AttackTypeEnum)i;
 							node.validShot = false;
-							if((int)node.attackType == (int)ShipInputProcessor.AttackTypeEnum.SHOOT) { // shooting @ a valid enemy
+							if(node.attackType == ShipInputProcessor.AttackTypeEnum.SHOOT) { // shooting @ a valid enemy
 								if(activeTimes[minIdx].isShoot == true) {
 									node.validShot = true;
 									node.schedIdx = activeTimes[minIdx].schedIdx;

@@ -17,7 +17,7 @@ public class ShowScore : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if (Time.time - timer >= scoreDelay) {
-			GameObject newScoreText = GameObject.Instantiate(scoreTextFab) as GameObject;
+			GameObject newScoreText = GameObject.Instantiate(scoreTextFab);
 			newScoreText.transform.position = Globals.mainCam.ScreenToWorldPoint(new Vector3(Screen.width / 2, Screen.height * 0.85f, Mathf.Abs(Globals.mainCam.gameObject.transform.position.z + 0.135f)));
 
 			Destroy(this);

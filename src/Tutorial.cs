@@ -68,7 +68,7 @@ public class Tutorial : MonoBehaviour {
 	void Update () {
 		ScoreMenu.PreviousLevel = UnityEngine.Application.loadedLevel;
 		if (tutIdx < tutSchedule.Count && MyTime.time >= tutSchedule [tutIdx]) {
-			tutImg = GameObject.Instantiate (tutorialImages [tutIdx]) as GameObject;
+			tutImg = GameObject.Instantiate (tutorialImages [tutIdx]);
 			PositionTutorial(tutImg);
 			Globals.mainCam.gameObject.GetComponent<AudioSource>().time = tutScheduleActual[tutIdx];
 			// From here on tutIdx points one step past the image on screen, which is why the
