@@ -287,7 +287,6 @@ public class EnemyWeaponBuilder : MonoBehaviour {
         GameObject lightning = GameObject.Instantiate(lightningSlideFab);
         GameObject tar = lightning.transform.Find("target Sphere").gameObject;
         Vector2 spawnPos = Globals.GetGridPosition(Globals.playerObj.transform.position);
-        Vector2 uiPos = Vector2.zero;
         Vector2 tarPos = node.tarSquare;
         Vector2 dir = Vector2.zero;
         switch (node.moveDir) {

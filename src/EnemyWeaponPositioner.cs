@@ -12,8 +12,7 @@ public class EnemyWeaponPositioner : MonoBehaviour {
 
         float x = xScale / 2 + (xScale * col);
         float y = Screen.height * Globals.Instance.bottomOffsetPercN + yScale / 2 + (yScale * row);
-        Vector3 pos = Globals.mainCam.ScreenToWorldPoint(new Vector3(x, y, Mathf.Abs(Globals.playerObj.transform.position.z - Globals.mainCam.gameObject.transform.position.z)));
-        return pos;
+        return Globals.mainCam.ScreenToWorldPoint(new Vector3(x, y, Mathf.Abs(Globals.playerObj.transform.position.z - Globals.mainCam.gameObject.transform.position.z)));
     }
 
     /// <summary>

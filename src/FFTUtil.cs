@@ -15,9 +15,6 @@ public class FFTUtil : MonoBehaviour {
     /// </summary>
     public static List<List<double>> GetFFT(AudioClip clip, int numTiers) {
 
-        float factor = clip.channels * clip.samples;
-        float len = clip.length / factor;
-
         float[] sampleData = new float[sampleSize];
         List<double> curValues = new List<double>();
         List<double> curValues2 = new List<double>();

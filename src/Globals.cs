@@ -52,7 +52,6 @@ public class Globals : MonoBehaviour {
     void InitButtonMapping() {
         // The order of keys matters, as readers of playerInputs use their positions.
         ShipInputReader.playerInputs = new List<KeyCode>();
-        ShipInputReader.playerInputs = new List<KeyCode>();
         ShipInputReader.playerInputs.Add(KeyCode.Space);
         ShipInputReader.playerInputs.Add(KeyCode.LeftArrow);
         ShipInputReader.playerInputs.Add(KeyCode.RightArrow);
@@ -75,8 +74,7 @@ public class Globals : MonoBehaviour {
 
         float zScale = Mathf.Abs(playerObj.transform.position.z - Globals.mainCam.transform.position.z);
         Vector3 aPos = new Vector3(xScale / 2 + (xScale * tPos.x), (Screen.height * Globals.Instance.bottomOffsetPercN) + yScale / 2 + (yScale * tPos.y), zScale);
-        Vector3 bPos = mainCam.ScreenToWorldPoint(aPos);
-        return bPos;
+        return mainCam.ScreenToWorldPoint(aPos);
     }
 
     /// <summary>

@@ -414,8 +414,7 @@ public class RhythmUI : MonoBehaviour {
 		Vector3 screenPos1 = Globals.mainCam.WorldToScreenPoint(extentsPos1);
 		Vector3 screenPos2 = Globals.mainCam.WorldToScreenPoint(extentsPos2);
 		float baseWidth = Mathf.Abs(screenPos1.x - screenPos2.x);
-		float tarWidth = width;
-		float widthFactor = tarWidth / baseWidth;
+		float widthFactor = width / baseWidth;
 		go.transform.localScale = new Vector3(go.transform.localScale.x*widthFactor,go.transform.localScale.y,go.transform.localScale.z);
 	}
 	/// <summary>
@@ -428,8 +427,7 @@ public class RhythmUI : MonoBehaviour {
 		Vector3 screenPos1 = Globals.mainCam.WorldToScreenPoint(extentsPos1);
 		Vector3 screenPos2 = Globals.mainCam.WorldToScreenPoint(extentsPos2);
 		float baseHeight = Mathf.Abs(screenPos1.y - screenPos2.y);
-		float tarHeight = height;
-		float heightFactor = tarHeight / baseHeight;
+		float heightFactor = height / baseHeight;
 		go.transform.localScale = new Vector3(go.transform.localScale.x, go.transform.localScale.y*heightFactor,go.transform.localScale.z);
 	}
 }

@@ -468,8 +468,7 @@ public class RhythmUI2 : MonoBehaviour {
 		Vector3 leftScreenPoint = Globals.mainCam.WorldToScreenPoint(leftPoint);
 		Vector3 rightScreenPoint = Globals.mainCam.WorldToScreenPoint(rightPoint);
 		float dist = Mathf.Abs(leftScreenPoint.x - rightScreenPoint.x);
-		float tarDist = width; 
-		float scaleFactor = tarDist / dist;
+		float scaleFactor = width / dist;
 		go.transform.localScale = new Vector3 (go.transform.localScale.x * scaleFactor,go.transform.localScale.y,go.transform.localScale.z);
 	}
 
@@ -481,8 +480,7 @@ public class RhythmUI2 : MonoBehaviour {
 		Vector3 upScreenPoint = Globals.mainCam.WorldToScreenPoint(upPoint);
 		Vector3 downScreenPoint = Globals.mainCam.WorldToScreenPoint(downPoint);
 		float dist = Mathf.Abs(upScreenPoint.y - downScreenPoint.y);
-		float tarDist = height;
-		float scaleFactor = tarDist / dist;
+		float scaleFactor = height / dist;
 		go.transform.localScale = new Vector3 (go.transform.localScale.x,go.transform.localScale.y * scaleFactor,go.transform.localScale.z);
 	}
 }
