@@ -84,7 +84,7 @@ public class LevelTypeSelect : MonoBehaviour
     {
         backgrounds[(int)menuState].GetComponent<Renderer>().material.color = origColor;
         menuState = (MenuStateEnum)((int)menuState + 1);
-        if ((int)menuState > 3) { menuState = MenuStateEnum.STANDARD; }
+        if ((int)menuState > (int)MenuStateEnum.EXIT) { menuState = MenuStateEnum.STANDARD; }
 
         backgrounds[(int)menuState].GetComponent<Renderer>().material.color = highlightColor;
     }

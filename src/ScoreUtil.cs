@@ -17,7 +17,7 @@ public class ScoreUtil : MonoBehaviour {
 
 		if (File.Exists(scoreFilePath))
 		{
-			string fileStr = File.ReadAllText(Application.persistentDataPath + "/HighScores.txt");
+			string fileStr = File.ReadAllText(scoreFilePath);
 			string[] separators = {"\n"};
 			string[] lines = fileStr.Split(separators, System.StringSplitOptions.None);
 			for (int i = 0; i < lines.Length; i++)

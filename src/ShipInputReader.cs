@@ -61,7 +61,7 @@ public class ShipInputReader : MonoBehaviour {
 		if (exiting && MyTime.time - exitTimer >= exitTimeout) {
 			UnityEngine.Application.LoadLevel ("LevelSelect");
 		}
-		if (Input.GetKeyUp (ShipInputReader.playerInputs [7])) { // back button playerInput
+		if (Input.GetKeyUp (ShipInputReader.playerInputs [(int)ShipInputProcessor.AttackTypeEnum.PRACTICE_MENU])) { // back button playerInput
 			exiting = false;
 		}
 
@@ -77,14 +77,14 @@ public class ShipInputReader : MonoBehaviour {
 				}
 				// Select and restart skip timing checks, so they work whether or not a beat is
 				// active and use up no beat.
-				if(i == 5 || i == 6) { // select and restart playerInputs
+				if(i == (int)ShipInputProcessor.AttackTypeEnum.SELECT || i == (int)ShipInputProcessor.AttackTypeEnum.RESTART) { // select and restart playerInputs
 					ShipInputProcessor.AttackInputNode_t node = new ShipInputProcessor.AttackInputNode_t ();
 					node.attackType = (ShipInputProcessor.AttackTypeEnum)i;
 					ShipInputProcessor.Instance.playerMappedInputs.Add (node);
 				} else {
 					if(Globals.gameMode == Globals.GameModeEnum.PRACTICE_CLASSIC
 					   || Globals.gameMode == Globals.GameModeEnum.PRACTICE_STANDARD) {
-						if(i == 7) { // practice menu playerInput
+						if(i == (int)ShipInputProcessor.AttackTypeEnum.PRACTICE_MENU) { // practice menu playerInput
 							ShipInputProcessor.AttackInputNode_t node = new ShipInputProcessor.AttackInputNode_t ();
 							node.attackType = (ShipInputProcessor.AttackTypeEnum)i;
 							ShipInputProcessor.Instance.playerMappedInputs.Add (node);
@@ -92,7 +92,7 @@ public class ShipInputReader : MonoBehaviour {
 						}
 					}
 					if(Globals.gameMode == Globals.GameModeEnum.CLASSIC || Globals.gameMode == Globals.GameModeEnum.STANDARD) {
-						if(i == 7) { // exit playerInput in classic and standard modes
+						if(i == (int)ShipInputProcessor.AttackTypeEnum.PRACTICE_MENU) { // exit playerInput in classic and standard modes
 							if(!exiting) {
 								exitTimer = MyTime.time;
 								exiting = true;
