@@ -35,8 +35,8 @@ public class EnemyBoss1Fire : MonoBehaviour
                 // Reads endPos before the LaserSight is destroyed on the next line.
                 lastPos.tarPos = laserSight.endPos;
 
-                Destroy(base.gameObject.GetComponent<LaserSight>());
-                Destroy(base.gameObject.GetComponent<LineRenderer>());
+                Destroy(gameObject.GetComponent<LaserSight>());
+                Destroy(gameObject.GetComponent<LineRenderer>());
                 Destroy(this);
             }
         }

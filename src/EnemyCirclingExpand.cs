@@ -39,8 +39,8 @@ public class EnemyCirclingExpand : MonoBehaviour
         for (int i = 0; i < numOrbs; ++i)
         {
             orbs.Add(Instantiate(orbFab));
-            orbs[i].transform.position = (base.gameObject.transform.position + centerOffset) + new Vector3(Mathf.Cos(i * step) * curRadius, Mathf.Sin(i * step) * curRadius, 0);
-            orbs[i].transform.parent = base.gameObject.transform;
+            orbs[i].transform.position = (gameObject.transform.position + centerOffset) + new Vector3(Mathf.Cos(i * step) * curRadius, Mathf.Sin(i * step) * curRadius, 0);
+            orbs[i].transform.parent = gameObject.transform;
             angles.Add(i * step);
         }
     }
@@ -73,7 +73,7 @@ public class EnemyCirclingExpand : MonoBehaviour
                 // Keeps the angle in 0 to 2π so it does not grow without limit.
                 curAngle -= Mathf.PI * 2;
             }
-            Vector3 curPos = base.gameObject.transform.position + centerOffset + new Vector3(Mathf.Cos(curAngle) * curRadius, Mathf.Sin(curAngle) * curRadius, 0);
+            Vector3 curPos = gameObject.transform.position + centerOffset + new Vector3(Mathf.Cos(curAngle) * curRadius, Mathf.Sin(curAngle) * curRadius, 0);
             orbs[i].transform.position = curPos;
             angles[i] = curAngle;
         }

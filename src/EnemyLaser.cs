@@ -33,7 +33,7 @@ public class EnemyLaser : MonoBehaviour
 	void Start ()
     {
         timer = MyTime.time;
-        startScale = base.gameObject.transform.localScale;
+        startScale = gameObject.transform.localScale;
         actions[0] = new action_func(EndWait1);
         actions[1] = new action_func(EndGrow);
         actions[2] = new action_func(EndWait2);
@@ -55,7 +55,7 @@ public class EnemyLaser : MonoBehaviour
         {
             float perc = (MyTime.time - growTimeStart) / growDueTime;
             // Grows from the original scale to 1 over 0.15 seconds.
-            base.gameObject.transform.localScale = Vector3.Lerp(startScale, Vector3.one, perc);
+            gameObject.transform.localScale = Vector3.Lerp(startScale, Vector3.one, perc);
             if (perc >= 1)
             {
                 // Calls EndGrow, since timeIdx is 1 while growing.
@@ -67,7 +67,7 @@ public class EnemyLaser : MonoBehaviour
             // Shrink speed 7 makes the shrink last about 0.14 seconds; it scales the parent, not
             // this object.
             float perc = (MyTime.time - shrinkTimeStart) * shrinkSpeed;
-            base.gameObject.transform.parent.localScale = Vector3.Lerp(Vector3.one, startScale, perc);
+            gameObject.transform.parent.localScale = Vector3.Lerp(Vector3.one, startScale, perc);
             if (perc >= 1)
             {
                 actions[timeIdx]();
@@ -84,15 +84,15 @@ public class EnemyLaser : MonoBehaviour
         growTimeStart = MyTime.time;
 
         //change speed of animations
-        base.gameObject.transform.parent.Find("powerUpL").gameObject.GetComponent<UVScroller>().speed = new Vector2(0, 10);
-        base.gameObject.transform.parent.Find("powerUpR").gameObject.GetComponent<UVScroller>().speed = new Vector2(0, 10);
+        gameObject.transform.parent.Find("powerUpL").gameObject.GetComponent<UVScroller>().speed = new Vector2(0, 10);
+        gameObject.transform.parent.Find("powerUpR").gameObject.GetComponent<UVScroller>().speed = new Vector2(0, 10);
     }
 
     //after growing, remove waiting time but give laser collider
     void EndGrow()
     {
         // The collider is turned on only at full size, so the laser does harm only while firing.
-        base.gameObject.transform.Find("laserTop").gameObject.GetComponent<MeshCollider>().enabled = true;
+        gameObject.transform.Find("laserTop").gameObject.GetComponent<MeshCollider>().enabled = true;
         growing = false;
         timer = MyTime.time;
         ++timeIdx;
@@ -110,6 +110,6 @@ public class EnemyLaser : MonoBehaviour
     //after shrinking time, destroy the cannon
     void EndShrink()
     {
-        Destroy(base.gameObject.transform.parent.gameObject);
+        Destroy(gameObject.transform.parent.gameObject);
     }
 }

@@ -30,9 +30,9 @@ public class EnemyMine : MonoBehaviour
 	//initialized colors array (red, white)
 	void Start ()
     {
-        Rescaler r = base.gameObject.AddComponent<Rescaler>();
+        Rescaler r = gameObject.AddComponent<Rescaler>();
         // Starts at 10% of its size; the Rescaler brings it back up by 10 times over one second.
-        base.gameObject.transform.localScale *= 0.1f;
+        gameObject.transform.localScale *= 0.1f;
         r.scaleTime = 1;
         r.scaleFactor = 10;
 
@@ -56,7 +56,7 @@ public class EnemyMine : MonoBehaviour
     {
         if (MyTime.time - flashTimers[idx] >= intervals[idx])
         {
-            base.gameObject.GetComponent<Renderer>().material.color = cols[idx];
+            gameObject.GetComponent<Renderer>().material.color = cols[idx];
             // Toggles between 0 and 1.
             idx ^= 1;
             if (idx == 1)
@@ -72,9 +72,9 @@ public class EnemyMine : MonoBehaviour
         if(MyTime.time - spawnTime >= lifeTime)
         {
             GameObject obj = Instantiate(explodeFab);
-            obj.transform.position = base.gameObject.transform.position;
+            obj.transform.position = gameObject.transform.position;
             obj.AddComponent<TimedObject>().lifetime = explosionLifetime;
-            Destroy(base.gameObject);
+            Destroy(gameObject);
         }
 	}
 }

@@ -37,9 +37,9 @@ public class EnemyMissile : MonoBehaviour
         // Launch time is worked back from the due time; for dueTime 10 and lifeTime 2 the missile
         // launches at 8.
         startTime = dueTime - lifeTime;
-        lastPos = base.gameObject.transform.position;
-        base.gameObject.GetComponent<Renderer>().enabled = false;
-        forward = base.gameObject.transform.forward;
+        lastPos = gameObject.transform.position;
+        gameObject.GetComponent<Renderer>().enabled = false;
+        forward = gameObject.transform.forward;
 
         tDist = Vector3.Distance(Globals.GetWorldGridPosition(startPos), Globals.GetWorldGridPosition(tarPos));
         // Straight-line speed, for a distance of 6 over 2 seconds this is 3 per second.
@@ -67,15 +67,15 @@ public class EnemyMissile : MonoBehaviour
             float x = (1 - perc) * (1 - perc) * start.x + 2 * (1 - perc) * perc * cp.x + perc * perc * end.x; 
             float y = (1 - perc) * (1 - perc) * start.y + 2 * (1 - perc) * perc * cp.y + perc * perc * end.y;
 
-            base.gameObject.transform.position = new Vector3(x, y, base.gameObject.transform.position.z);
+            gameObject.transform.position = new Vector3(x, y, gameObject.transform.position.z);
 
-            Vector3 tDir = base.gameObject.transform.position - lastPos;
+            Vector3 tDir = gameObject.transform.position - lastPos;
             // Only turns after the missile has moved more than 0.25 since the last turn, which
             // keeps tiny steps from making it shake.
             if(tDir.magnitude > 0.25f) //avoids shudder
             {
-                base.gameObject.transform.rotation = Quaternion.LookRotation(tDir, base.gameObject.transform.InverseTransformDirection(Vector3.forward));
-                lastPos = base.gameObject.transform.position;
+                gameObject.transform.rotation = Quaternion.LookRotation(tDir, gameObject.transform.InverseTransformDirection(Vector3.forward));
+                lastPos = gameObject.transform.position;
             }
             
 
@@ -83,21 +83,21 @@ public class EnemyMissile : MonoBehaviour
             {
                 // Destroy is deferred to the end of the frame, so the transform below can still be
                 // read.
-                Destroy(base.gameObject);
+                Destroy(gameObject);
                 GameObject explode = Instantiate(explosionFab);
                 explode.AddComponent<TimedObject>().lifetime = 1.5f;
-                explode.transform.position = base.gameObject.transform.position;
-                explode.transform.parent = base.gameObject.transform.parent;
+                explode.transform.position = gameObject.transform.position;
+                explode.transform.parent = gameObject.transform.parent;
             }
         }
         else
         {
             if (MyTime.time >= startTime)
             {
-                lastPos = base.gameObject.transform.position;
-                realLastPos = base.gameObject.transform.position;
+                lastPos = gameObject.transform.position;
+                realLastPos = gameObject.transform.position;
                 firing = true;
-                base.gameObject.GetComponent<Renderer>().enabled = true;
+                gameObject.GetComponent<Renderer>().enabled = true;
             }
         }
 	}
